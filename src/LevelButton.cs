@@ -17,7 +17,7 @@ public class LevelButton : MonoBehaviour
     void OnEnable()
     {
         ls = DataContainer.instance.levelSettings[levelNum - 1];
-        if (ls.state == DataContainer.LevelStates.LOCKED)
+        if (ls.state == DataContainer.LevelSettings.LevelState.Close)
         {
             lockGO.SetActive(true);
             lvlText.text = string.Empty;

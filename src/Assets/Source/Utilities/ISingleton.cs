@@ -1,0 +1,7 @@
+namespace Assets.Source.Utilities
+{
+    public interface ISingleton
+    {
+        void singleton();
+    }
+}
