@@ -15,7 +15,7 @@ using LevelState = Assets.Source.DataControl.GameData.DataContainer.LevelSetting
 public class GameScene
 {
     public readonly DataContainer data = ScriptableObject.CreateInstance<DataContainer>();
-    public readonly GameObject root, car, trailer;
+    public readonly GameObject car, trailer;
     public readonly AudioMaster audio;
     public readonly GameMaster game;
     public readonly RescueMaster rescue;
@@ -27,6 +27,8 @@ public class GameScene
     public readonly GameObject[] logs = new GameObject[3];
     public readonly MoneyCounter money;
     public readonly TargetArrow arrow;
+
+    readonly GameObject root;
 
     public GameScene(string saveFolder)
     {
