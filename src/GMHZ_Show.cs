@@ -53,6 +53,7 @@ public class GMHZ_Show : MonoBehaviour {
 	void OnEnable(){
 		if (show_on_first_run && !first_time_shown) {
 			ShowNow();		
+			first_time_shown = true;
 		}
 		Heyzap.HZInterstitialAd.Fetch ();
 	}

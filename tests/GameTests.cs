@@ -1,5 +1,6 @@
 using System.IO;
 using System.Linq;
+using System.Reflection;
 using Assets.Source.DataControl.GameData;
 using Assets.Source.Masters;
 using Assets.Source.Utilities;
@@ -293,8 +294,11 @@ public class GameTests : SceneTest
     [Fact]
     public void AdsShowOnTheFirstRunAndOnTheirTimer()
     {
+        // A new run of the app shows the first-run ad once; a scene reload does not show it again.
+        typeof(GMHZ_Show).GetField("first_time_shown", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, false);
         Assert.Contains("ad shown", Output(Load));
         Assert.True(HZInterstitialAd.IsAvailable());
+        Assert.DoesNotContain("ad shown", Output(Load));
         Assert.DoesNotContain("ad shown", Output(() => Frames(3, 60)));
         Assert.Contains("ad shown", Output(() => Frames(1, 60)));
         Assert.Equal(1, Time.timeScale);
