@@ -14,10 +14,10 @@ public class kostilBody : MonoBehaviour
 
     private void OnEnable()
     {
-        StartCoroutine(updte());
+        StartCoroutine(LimitVelocityChange());
     }
 
-    IEnumerator updte()
+    IEnumerator LimitVelocityChange()
     {
         while (true)
         {
@@ -25,10 +25,10 @@ public class kostilBody : MonoBehaviour
 
             yield return new WaitForFixedUpdate();
 
-            var distansDelta = Vector3.Distance(oldVelosVector3, curentVelosVector3);
-            if (distansDelta > RangeLimitChange)
+            var velocityDelta = Vector3.Distance(oldVelosVector3, curentVelosVector3);
+            if (velocityDelta > RangeLimitChange)
             {
-                if (distansDelta < RangeLimitChange * 2)
+                if (velocityDelta < RangeLimitChange * 2)
                 {
                     SelfRigidbody.velocity = new Vector3(oldVelosVector3.x * downChange, oldVelosVector3.y * downChange, oldVelosVector3.z * downChange);
                 }
