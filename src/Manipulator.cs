@@ -29,9 +29,9 @@ public class Manipulator : MonoBehaviour
     float unit1def, unit2def, unit4tdef, unit4bdef;
 
     bool playSound;
-    bool isBreedHeandel = true;
+    bool isTreeReleased = true;
 
-    void CheckDefaults()
+    void StoreDefaults()
     {
         unit3rotZ = unit3.eulerAngles.z;
         unit3rotX = unit3.eulerAngles.x;
@@ -49,7 +49,7 @@ public class Manipulator : MonoBehaviour
         unit3.localEulerAngles = new Vector3(-153f, 0, 0);
         unit4_top.localEulerAngles = new Vector3(30, 0, 0);
         unit4_bottom.localEulerAngles = new Vector3(-34, 0, 0);
-        CheckDefaults();
+        StoreDefaults();
     }
 
     public void ReleaseUp()
@@ -60,7 +60,7 @@ public class Manipulator : MonoBehaviour
         unit3.localEulerAngles = new Vector3(20.9f, 0, 0);
         unit4_top.localEulerAngles = new Vector3(30, 0, 0);
         unit4_bottom.localEulerAngles = new Vector3(-4, 0, 0);
-        CheckDefaults();
+        StoreDefaults();
     }
 
     public void ReleaseSmoothAll()
@@ -149,7 +149,7 @@ public class Manipulator : MonoBehaviour
             RotateTransform(unit4tdef - 30, unit4tdef, unit4_top, unit4Scroll);
             RotateTransform(unit4bdef, unit4bdef + 30, unit4_bottom, unit4Scroll, true);
             //Rigidbody tree
-            BreedHeandle();
+            HandleTree();
         }
 
         if (playSound)
@@ -163,11 +163,11 @@ public class Manipulator : MonoBehaviour
         }
     }
 
-    void BreedHeandle()
+    void HandleTree()
     {
         if (unit4_top.transform.localEulerAngles.x > 20)
         {
-            if (isBreedHeandel)
+            if (isTreeReleased)
             {
                 treeRigidbody = GetTreeRigidbody();
                 if (treeRigidbody != null)
@@ -177,15 +177,15 @@ public class Manipulator : MonoBehaviour
                     Destroy(treeRigidbody, 0);
                 }
             }
-            isBreedHeandel = false;
+            isTreeReleased = false;
         }
         else
         {
-            if (!isBreedHeandel)
+            if (!isTreeReleased)
             { 
                 AddRigidbodyToTree();
             }
-            isBreedHeandel = true;
+            isTreeReleased = true;
         }
     }
 
