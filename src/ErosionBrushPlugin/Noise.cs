@@ -67,16 +67,16 @@ namespace ErosionBrushPlugin
 				for (int z = min.z; z<max.z; z++)
 				{
 					float cliff = 0.5f;
-					float soize = size*10;
+					float octaveSize = size*10;
 					float div = 1;		
 					for (int o=0; o<iterations; o++)
 					{
-						float perlinNoise = Mathf.PerlinNoise ( (x+offsetX + 1000*(o+1))*heightFactor / (soize+1), (z+offsetZ + 100*o)* heightFactor / (soize+1));
+						float perlinNoise = Mathf.PerlinNoise ( (x+offsetX + 1000*(o+1))*heightFactor / (octaveSize+1), (z+offsetZ + 100*o)* heightFactor / (octaveSize+1));
 						perlinNoise = (perlinNoise-0.5f)*div + 0.5f;
 						if (perlinNoise>0.5f) cliff = 1 - (2*(1-cliff)*(1-perlinNoise));
 						else cliff = (2*perlinNoise*cliff);
 						
-						soize*=0.5f;
+						octaveSize*=0.5f;
 						div*=detail;				
 					}				
 					if (cliff<0) cliff = 0;
@@ -100,7 +100,7 @@ namespace ErosionBrushPlugin
 		{
 			
 			float cliff = 0.5f;
-			float soize = size;
+			float octaveSize = size;
 			float div = 1;
 			
 			int iterations = 1;
@@ -116,15 +116,15 @@ namespace ErosionBrushPlugin
 			}
 			
 			
-			soize = size;				
+			octaveSize = size;				
 			for (int o=0; o<iterations; o++)
 			{
-				float noise = Mathf.PerlinNoise ((int)x / (soize+1), (int)z / (soize+1));
+				float noise = Mathf.PerlinNoise (x / (octaveSize+1), z / (octaveSize+1));
 				noise = (noise-0.5f)*div + 0.5f;
 				if (noise>0.5f) cliff = 1 - (2*(1-cliff)*(1-noise)); 
 				else cliff = (2*noise*cliff);
 				
-				soize*=0.5f;
+				octaveSize*=0.5f;
 				div*=detail;
 			}
 			
