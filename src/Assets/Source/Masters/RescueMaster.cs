@@ -70,13 +70,13 @@ namespace Assets.Source.Masters
             if (!respInfo.canSpawn)
                 return;
             Time.timeScale = 0;
-            RCCCarControllerV2 ccc = GameMaster.instance.playerCarGO.GetComponent<RCCCarControllerV2>();
-            ccc.currentGear = 0;
-            ccc.changingGear = false;
-            ccc.steerInput = 0;
+            RCCCarControllerV2 carController = GameMaster.instance.playerCarGO.GetComponent<RCCCarControllerV2>();
+            carController.currentGear = 0;
+            carController.changingGear = false;
+            carController.steerInput = 0;
             UIMaster.instance.gearBoxScrollbar.value = 0;
-            ccc.transform.position = respInfo.playerPos;
-            ccc.transform.rotation = respInfo.playerRot;
+            carController.transform.position = respInfo.playerPos;
+            carController.transform.rotation = respInfo.playerRot;
             GameMaster.instance.trailer.transform.localPosition = respInfo.trailerPos;
             GameMaster.instance.trailer.transform.localRotation = respInfo.trailerRot;
             RespawnLog();
@@ -147,9 +147,9 @@ namespace Assets.Source.Masters
                 trailerPos = Vector3.zero;
                 trailerRot = Quaternion.identity;
                 logsInfo.Clear();
-                GameMaster.instance.playerCarGO.GetComponent<Rigidbody>().velocity = new Vector3(0, 0, 0);
-                GameMaster.instance.trailer.GetComponent<Rigidbody>().velocity = new Vector3(0, 0, 0);
-                GameMaster.instance.trailer.transform.localRotation = Quaternion.Euler(Vector3.zero);
+                GameMaster.instance.playerCarGO.GetComponent<Rigidbody>().velocity = Vector3.zero;
+                GameMaster.instance.trailer.GetComponent<Rigidbody>().velocity = Vector3.zero;
+                GameMaster.instance.trailer.transform.localRotation = Quaternion.identity;
                 GameMaster.instance.playerCarGO.GetComponent<Rigidbody>().isKinematic = true;
                 GameMaster.instance.trailer.GetComponent<Rigidbody>().isKinematic = true;
                 GameMaster.instance.playerCarGO.SetActive(false);
